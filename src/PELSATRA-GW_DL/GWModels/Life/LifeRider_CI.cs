@@ -1,0 +1,98 @@
+using System;
+using MongoDB.Bson.Serialization.Attributes;
+using Newtonsoft.Json;
+using OICGW_CONF;
+using PELVIZO.Models;
+
+namespace PELVIZO.GWModels.Life
+{
+    public class LifeRider_CI : BaseModel, IDisposable
+    {
+        public string pol_id { get; set; }
+
+        public string rid_type { get; set; }
+
+        public string rid_subtype { get; set; }
+
+        public string rid_name { get; set; }
+
+        public string rid_name_pelsatra { get; set; }
+
+        [JsonConverter(typeof(CustomDateTimeConverter))]
+        [BsonDateTimeOptions(Kind = DateTimeKind.Local)]
+        public DateTime rid_start_date { get; set; }
+
+        [JsonConverter(typeof(CustomDateTimeConverter))]
+        [BsonDateTimeOptions(Kind = DateTimeKind.Local)]
+        public DateTime rid_end_date { get; set; }
+
+        public string rid_beneficiary1 { get; set; }
+
+        public string rid_beneficiary2 { get; set; }
+
+        public string rid_beneficiary_other { get; set; }
+
+        public decimal rid_daily_amount { get; set; }
+
+        public string rid_claim_document { get; set; }
+
+        public string rid_payment_term { get; set; }
+
+        public decimal rid_payment_amount { get; set; }
+
+        public string rid_status_active { get; set; }
+
+        public decimal rid_critical_illness_cov_death { get; set; }
+        public decimal rid_critical_illness_cov_coma { get; set; }
+        public decimal rid_critical_illness_cov_lumpsum { get; set; }
+        public decimal rid_critical_illness_cov_medical_expense { get; set; }
+
+        public string rid_critical_illness_detail { get; set; }
+
+        public void Dispose()
+        {
+        }
+        public LifeRider_CI ToOutput()
+        {
+            LifeRider_CI objReturn = new LifeRider_CI();
+            objReturn.pol_id = pol_id;
+
+            objReturn.rid_type = rid_type;
+
+            objReturn.rid_subtype = rid_subtype;
+
+            objReturn.rid_name = rid_name;
+
+            objReturn.rid_name_pelsatra = rid_name_pelsatra;
+
+            objReturn.rid_start_date = rid_start_date;
+
+            objReturn.rid_end_date = rid_end_date;
+
+            objReturn.rid_beneficiary1 = rid_beneficiary1;
+
+            objReturn.rid_beneficiary2 = rid_beneficiary2;
+
+            objReturn.rid_beneficiary_other = rid_beneficiary_other;
+
+            objReturn.rid_daily_amount = rid_daily_amount;
+
+            objReturn.rid_claim_document = rid_claim_document;
+
+            objReturn.rid_payment_term = rid_payment_term;
+
+            objReturn.rid_payment_amount = rid_payment_amount;
+
+            objReturn.rid_status_active = rid_status_active;
+
+            objReturn.rid_critical_illness_cov_death = rid_critical_illness_cov_death;
+            objReturn.rid_critical_illness_cov_coma = rid_critical_illness_cov_coma;
+            objReturn.rid_critical_illness_cov_lumpsum = rid_critical_illness_cov_lumpsum;
+            objReturn.rid_critical_illness_cov_medical_expense = rid_critical_illness_cov_medical_expense;
+
+            objReturn.rid_critical_illness_detail = rid_critical_illness_detail;
+
+            return objReturn;
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using MongoDB.Bson.Serialization.Attributes;
+using Newtonsoft.Json;
+using OICGW_CONF;
+using PELVIZO.Models;
+
+namespace PELVIZO.GWModels.Life
+{
+    public class LifeRider_PA : BaseModel, IDisposable
+    {
+        public string pol_id { get; set; }
+
+        public string rid_type { get; set; }
+
+        public string rid_subtype { get; set; }
+
+        public string rid_name { get; set; }
+
+        public string rid_name_pelsatra { get; set; }
+
+        [JsonConverter(typeof(CustomDateTimeConverter))]
+        [BsonDateTimeOptions(Kind = DateTimeKind.Local)]
+        public DateTime rid_start_date { get; set; }
+
+        [JsonConverter(typeof(CustomDateTimeConverter))]
+        [BsonDateTimeOptions(Kind = DateTimeKind.Local)]
+        public DateTime rid_end_date { get; set; }
+
+        public string rid_beneficiary1 { get; set; }
+
+        public string rid_beneficiary2 { get; set; }
+
+        public string rid_beneficiary_other { get; set; }
+
+        public decimal rid_daily_amount { get; set; }
+
+        public string rid_claim_document { get; set; }
+
+        public string rid_payment_term { get; set; }
+
+        public decimal rid_payment_amount { get; set; }
+
+        public string rid_status_active { get; set; }
+
+        public decimal rid_acc_cov_medical_expense { get; set; }
+        public decimal rid_acc_cov_death { get; set; }
+        public decimal rid_acc_cov_dismemberment { get; set; }
+        public decimal rid_acc_cov_permanent_disability { get; set; }
+
+        public string rid_acc_detail { get; set; }
+
+        public void Dispose()
+        {
+        }
+        public LifeRider_PA ToOutput()
+        {
+            LifeRider_PA objReturn = new LifeRider_PA();
+            objReturn.pol_id = pol_id;
+
+            objReturn.rid_type = rid_type;
+
+            objReturn.rid_subtype = rid_subtype;
+
+            objReturn.rid_name = rid_name;
+
+            objReturn.rid_name_pelsatra = rid_name_pelsatra;
+
+            objReturn.rid_start_date = rid_start_date;
+
+            objReturn.rid_end_date = rid_end_date;
+
+            objReturn.rid_beneficiary1 = rid_beneficiary1;
+
+            objReturn.rid_beneficiary2 = rid_beneficiary2;
+
+            objReturn.rid_beneficiary_other = rid_beneficiary_other;
+
+            objReturn.rid_daily_amount = rid_daily_amount;
+
+            objReturn.rid_claim_document = rid_claim_document;
+
+            objReturn.rid_payment_term = rid_payment_term;
+
+            objReturn.rid_payment_amount = rid_payment_amount;
+
+            objReturn.rid_status_active = rid_status_active;
+
+            objReturn.rid_acc_cov_medical_expense = rid_acc_cov_medical_expense;
+            objReturn.rid_acc_cov_death = rid_acc_cov_death;
+            objReturn.rid_acc_cov_dismemberment = rid_acc_cov_dismemberment;
+            objReturn.rid_acc_cov_permanent_disability = rid_acc_cov_permanent_disability;
+
+            objReturn.rid_acc_detail = rid_acc_detail;
+
+            return objReturn;
+        }
+    }
+}

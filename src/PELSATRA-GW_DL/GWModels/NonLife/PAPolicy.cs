@@ -1,0 +1,58 @@
+using MongoDB.Bson;
+using MongoDB.Bson.Serialization.Attributes;
+using Newtonsoft.Json;
+using PELVIZO.Models.Life;
+using System;
+using System.Collections.Generic;
+
+namespace PELVIZO.GWModels.NonLife
+{
+    public class PAPolicy : BasePAPolicy, IDisposable
+    {
+        public ObjectId Id { get; set; }
+        public List<NonLifeClaim> NonLifeClaim { get; set; }
+
+        public BasePAPolicy ToOutput()
+        {
+            BasePAPolicy objReturn = new BasePAPolicy();
+            objReturn.pol_comp_id = pol_comp_id;
+            objReturn.pol_type = pol_type;
+            objReturn.pol_subtype = pol_subtype;
+            objReturn.pol_id = pol_id;
+            objReturn.cust_nat_id = cust_nat_id;
+            objReturn.pol_name = pol_name;
+            objReturn.pol_name_pelsatra = pol_name_pelsatra;
+            objReturn.pol_start_date = pol_start_date;
+            objReturn.pol_end_date = pol_end_date;
+            objReturn.pol_beneficiary1 = pol_beneficiary1;
+            objReturn.pol_beneficiary2 = pol_beneficiary2;
+            objReturn.pol_beneficiary_other = pol_beneficiary_other;
+            objReturn.pol_daily_amount = pol_daily_amount;
+            objReturn.pol_claim_document = pol_claim_document;
+            objReturn.pol_payment_term = pol_payment_term;
+            objReturn.pol_payment_amount = pol_payment_amount;
+            objReturn.pol_info_url = pol_info_url;
+            objReturn.pol_claim_url = pol_claim_url;
+            objReturn.pol_status_active = pol_status_active;
+            objReturn.pol_acc_cov_medical_expense = pol_acc_cov_medical_expense;
+            objReturn.pol_acc_cov_death = pol_acc_cov_death;
+            objReturn.pol_acc_cov_dismemberment = pol_acc_cov_dismemberment;
+            objReturn.pol_acc_cov_permanent_disability = pol_acc_cov_permanent_disability;
+            objReturn.pol_acc_detail = pol_acc_detail;
+            objReturn.pol_claim_paid = pol_claim_paid;
+            return objReturn;
+        }
+        public static List<BasePAPolicy> ToOutput(List<PAPolicy> lstObj)
+        {
+            List<BasePAPolicy> x = new List<BasePAPolicy>();
+            foreach (var ls in lstObj)
+            {
+                x.Add(ls.ToOutput());
+            }
+            return x;
+        }
+        public void Dispose()
+        {
+        }
+    }
+}

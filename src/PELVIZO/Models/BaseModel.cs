@@ -1,0 +1,9 @@
+using MongoDB.Bson;
+
+namespace PELVIZO.Models
+{
+    public class BaseModel
+    {
+        public ObjectId Id { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace PELVIZO.Models
+{
+   public class LogError
+    {
+        public string LogID { get; set; }
+
+        public string ProcessID { get; set; }
+
+        public string ErrorCode { get; set; }
+
+        public string ErrorDetail { get; set; }
+
+        public string ErrorMethod { get; set; }
+    }
+}
