@@ -1,7 +1,7 @@
 using CsvHelper;
 using CsvHelper.Configuration;
 using MongoDB.Driver;
-using QUALAREL_CONF;
+using OICGW_CONF;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-using QUALAREL_CONF;
+using OICGW_CONF;
 using MongoDB.Bson;
 using MongoDB.Driver;
 

@@ -28,7 +28,7 @@ namespace PELVIZO.GWModels.Life
                 pol_id = this.pol_id,
                 cust_nat_id = this.cust_nat_id,
                 pol_name = this.pol_name,
-                pol_name_pelsatra = this.pol_name_pelsatra,
+                pol_name_oic = this.pol_name_oic,
                 pol_start_date = this.pol_start_date,
                 pol_end_date = this.pol_end_date,
                 pol_beneficiary1 = this.pol_beneficiary1,
@@ -92,7 +92,7 @@ namespace PELVIZO.GWModels.Life
         public string pol_id { get; set; }
         public string cust_nat_id { get; set; }
         public string pol_name { get; set; }
-        public string pol_name_pelsatra { get; set; }
+        public string pol_name_oic { get; set; }
         [BsonDateTimeOptions(Kind = DateTimeKind.Local)]
         [JsonConverter(typeof(CustomDateTimeConverter))]
         public DateTime pol_start_date { get; set; }

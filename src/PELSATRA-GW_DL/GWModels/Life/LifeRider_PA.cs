@@ -16,7 +16,7 @@ namespace PELVIZO.GWModels.Life
 
         public string rid_name { get; set; }
 
-        public string rid_name_pelsatra { get; set; }
+        public string rid_name_oic { get; set; }
 
         [JsonConverter(typeof(CustomDateTimeConverter))]
         [BsonDateTimeOptions(Kind = DateTimeKind.Local)]
@@ -63,7 +63,7 @@ namespace PELVIZO.GWModels.Life
 
             objReturn.rid_name = rid_name;
 
-            objReturn.rid_name_pelsatra = rid_name_pelsatra;
+            objReturn.rid_name_oic = rid_name_oic;
 
             objReturn.rid_start_date = rid_start_date;
 

@@ -21,7 +21,7 @@ namespace PELVIZO.GWModels.NonLife
             objReturn.pol_id = pol_id;
             objReturn.cust_nat_id = cust_nat_id;
             objReturn.pol_name = pol_name;
-            objReturn.pol_name_pelsatra = pol_name_pelsatra;
+            objReturn.pol_name_oic = pol_name_oic;
             objReturn.pol_start_date = pol_start_date;
             objReturn.pol_end_date = pol_end_date;
             objReturn.pol_beneficiary1 = pol_beneficiary1;

@@ -2,7 +2,7 @@ using MongoDB.Bson;
 using MongoDB.Bson.Serialization.Attributes;
 using Newtonsoft.Json;
 using PELVIZO.Models;
-using QUALAREL_CONF;
+using OICGW_CONF;
 using System;
 using System.Collections.Generic;
 

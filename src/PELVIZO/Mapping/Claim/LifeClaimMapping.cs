@@ -1,5 +1,5 @@
 using CsvHelper.Configuration;
-using QUALAREL_CONF;
+using OICGW_CONF;
 using PELVIZO.GWModels.Life;
 using PELVIZO.GWModels.NonLife;
 using System.Globalization;

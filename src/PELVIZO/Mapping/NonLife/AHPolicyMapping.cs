@@ -15,7 +15,7 @@ namespace PELVIZO.Mapping.NonLife
             Map(m => m.pol_id).Name("pol_id");
             Map(m => m.cust_nat_id).Name("cust_nat_id");
             Map(m => m.pol_name).Name("pol_name");
-            Map(m => m.pol_name_pelsatra).Name("pol_name_pelsatra");
+            Map(m => m.pol_name_oic).Name("pol_name_oic");
             Map(m => m.pol_start_date).Name("pol_start_date")
                 .TypeConverterOption
                 .CultureInfo(new CultureInfo("th-TH"))

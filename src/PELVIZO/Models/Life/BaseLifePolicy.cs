@@ -18,7 +18,7 @@ namespace PELVIZO.Models.Life
         public string pol_id { get; set; }
         public string cust_nat_id { get; set; }
         public string pol_name { get; set; }
-        public string pol_name_pelsatra { get; set; }
+        public string pol_name_oic { get; set; }
         [BsonDateTimeOptions(Kind = DateTimeKind.Local)]
         [JsonConverter(typeof(CustomDateTimeConverter))]
         public DateTime pol_start_date { get; set; }

@@ -3,7 +3,6 @@ using PELVIZO.Connector;
 using PELVIZO.GWModels.Life;
 using PELVIZO.Models;
 using CsvHelper;
-using Models.UTILS;
 using MongoDB.Bson;
 using MongoDB.Driver;
 using System;

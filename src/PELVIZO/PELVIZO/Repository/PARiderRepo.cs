@@ -4,7 +4,6 @@ using PELVIZO.Connector;
 using PELVIZO.GWModels.Life;
 using PELVIZO.Mapping.Life;
 using CsvHelper;
-using Models.UTILS;
 using MongoDB.Bson;
 using MongoDB.Driver;
 using System;

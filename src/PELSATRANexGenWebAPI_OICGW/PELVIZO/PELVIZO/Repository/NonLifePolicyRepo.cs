@@ -1,10 +1,8 @@
 using MongoDB.Driver;
 using OICGW_CONF;
 using PELVIZO.Connector;
-using PELVIZO.CustomUtilities;
 using PELVIZO.GWModels;
 using PELVIZO.GWModels.NonLife;
-using PELVIZO.Interface;
 using PELVIZO.Mapping.NonLife;
 using System;
 using System.Collections.Generic;

@@ -16,7 +16,7 @@ namespace PELVIZO.Mapping.NonLife
             Map(m => m.pol_id, true).Name("pol_id"); 
             Map(m => m.cust_nat_id, true).Name("cust_nat_id");
             Map(m => m.pol_name, true).Name("pol_name");
-            Map(m => m.pol_name_pelsatra, true).Name("pol_name_pelsatra");
+            Map(m => m.pol_name_oic, true).Name("pol_name_oic");
             Map(m => m.pol_start_date, true).Name("pol_start_date").TypeConverterOption.CultureInfo(new CultureInfo("th-TH")).TypeConverterOption.Format("dd/MM/yyyy HH:mm:ss").TypeConverterOption.DateTimeStyles(DateTimeStyles.AssumeUniversal);
             Map(m => m.pol_end_date, true).Name("pol_end_date").TypeConverterOption.CultureInfo(new CultureInfo("th-TH")).TypeConverterOption.Format("dd/MM/yyyy HH:mm:ss").TypeConverterOption.DateTimeStyles(DateTimeStyles.AssumeUniversal);
             Map(m => m.pol_beneficiary1, true).Name("pol_beneficiary1");
