@@ -7,7 +7,6 @@ using PELVIZO.Models;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using System.IO;
 using Xunit;
 
 namespace PELVIZO.Tests
@@ -15,8 +14,6 @@ namespace PELVIZO.Tests
     // Jobs 11, 14, 15 and 16: the ones that need no database.
     public class OfflineTests
     {
-        private static string Data(string name) => Path.Combine(AppContext.BaseDirectory, "data", name);
-
         [Fact]
         public void CustomerOutputIsWrittenWithTheProjectsDateFormAndReadsBack()
         {
@@ -39,12 +36,12 @@ namespace PELVIZO.Tests
         [Fact]
         public void CsvConnectorReadsWithoutHeaderSkippingTheFirstLineAndWithAClassMap()
         {
-            var plain = CSVConnector.Instance.GetDataFromFile<ErrorDetails>(Data("errors_noheader.csv"));
+            var plain = CSVConnector.Instance.GetDataFromFile<ErrorDetails>(TestData.File("errors_noheader.csv"));
             Assert.Equal(2, plain.Count);
             Assert.Equal(404, plain[0].StatusCode);
             Assert.Equal("Server Error", plain[1].Message);
 
-            var mapped = CSVConnector.Instance.GetDataFromFile<Customer, CustomerMapping>(Data("customers.csv"));
+            var mapped = CSVConnector.Instance.GetDataFromFile<Customer, CustomerMapping>(TestData.File("customers.csv"));
             Assert.Equal(2, mapped.Count);
             Assert.Equal("1100000000002", mapped[1].cust_nat_id);
             Assert.Equal("จตุจักร", mapped[1].cust_district);

@@ -1,6 +1,6 @@
 namespace PELVIZO.Models
 {
-   public class LogError
+   public class LogError : BaseModel
     {
         public string LogID { get; set; }
 

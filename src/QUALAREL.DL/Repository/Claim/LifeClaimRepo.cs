@@ -38,7 +38,8 @@ namespace PELVIZO.Repository
                                                         pol_claim_daily_amount = x.Sum(y => y.pol_claim_daily_amount),
                                                         pol_claim_death = x.Sum(y => y.pol_claim_death),
                                                         pol_claim_disablement = x.Sum(y => y.pol_claim_disablement),
-                                                        pol_claim_medical_expense = x.Sum(y => y.pol_claim_medical_expense)
+                                                        pol_claim_medical_expense = x.Sum(y => y.pol_claim_medical_expense),
+                                                        pol_claim_personal_accident = x.Sum(y => y.pol_claim_personal_accident)
                                                     }).FirstOrDefault();
 
             return query;
@@ -46,27 +47,11 @@ namespace PELVIZO.Repository
 
         public List<LifeClaim> GetWithRange(string polID, string startDate, string endDate)
         {
-            BsonDocument bsonSearch = new BsonDocument
-            { { "$match",
-                new BsonDocument
-                {
-                    { "TimeStamp",
-                        new BsonDocument
-                        { { "$and",
-                            new BsonDocument
-                                {
-                                    {
-                                        "$gt", ""
-                                    }
-                                }
-                            }
-                        }
-                    }
-                }
-            },
-            };
+            DateTime start = DateTime.Parse(startDate, CultureInfo.InvariantCulture);
+            DateTime end = DateTime.Parse(endDate, CultureInfo.InvariantCulture);
 
-            return null;
+            return con.Find<LifeClaim>(x => x.pol_id == polID && start <= x.pol_accident_date
+                                                    && end >= x.pol_accident_date).ToList();
         }
 
         public LifeClaim Create(LifeClaim policy)
