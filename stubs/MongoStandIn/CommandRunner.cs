@@ -98,6 +98,7 @@ namespace MongoStandIn
         private BsonDocument Find(string db, BsonDocument command)
         {
             string collection = command["find"].AsString;
+            if (command.Contains("sort") || command.Contains("projection")) throw new NotSupportedException("the stand-in's find takes no sort or projection");
             var filter = command.GetValue("filter", new BsonDocument()).AsBsonDocument;
             IEnumerable<BsonDocument> result = Read(db, collection, 0).Where(d => QueryMatcher.Matches(d, filter));
             if (command.Contains("skip")) result = result.Skip(command["skip"].ToInt32());
