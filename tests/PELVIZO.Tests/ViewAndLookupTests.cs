@@ -113,5 +113,17 @@ namespace PELVIZO.Tests
             }
             Assert.Equal(123m, customer.policy_mv[0].pol_claim_property);
         }
+
+        [Fact]
+        public void GetLiClaimGivesMVPoliciesTheirClaimsPersonalAccidentAndPropertyTotals()
+        {
+            new NonLifeClaimRepo("T_Claim_NonLife").CreateDataFromFile(TestData.File("claim_nonlife_mv.csv"), false, out int count);
+            var repo = new CustomerRepo("V_Customer_Policy");
+            var customers = repo.getLiClaim(repo.Get(), new DateTime(2024, 1, 1), new DateTime(2024, 12, 31));
+
+            var motor = customers.Single(c => c.cust_nat_id == "1100000000001").policy_mv[0];
+            Assert.Equal(50m, motor.pol_claim_personal_accident);
+            Assert.Equal(60m, motor.pol_claim_property);
+        }
     }
 }

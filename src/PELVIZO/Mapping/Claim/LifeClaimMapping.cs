@@ -38,6 +38,10 @@ namespace PELVIZO.Mapping.Claim
                 .ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_claim_death")));
             Map(m => m.pol_claim_medical_expense).Name("pol_claim_medical_expense")
                 .ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_claim_medical_expense")));
+            Map(m => m.pol_claim_personal_accident).Name("pol_claim_personal_accident")
+                .ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_claim_personal_accident")));
+            Map(m => m.pol_claim_property).Name("pol_claim_property")
+                .ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_claim_property")));
             Map(m => m.accident_date).Name("accident_date")
                 .TypeConverterOption.CultureInfo(new CultureInfo("th-TH"))
                 .TypeConverterOption.Format("dd/MM/yyyy HH:mm:ss")

@@ -34,7 +34,9 @@ namespace PELVIZO.Repository
                                                         pol_id = x.First().pol_id,
                                                         pol_claim_paid = x.Sum(y => y.pol_claim_paid),
                                                         pol_claim_death = x.Sum(y => y.pol_claim_death),
-                                                        pol_claim_medical_expense = x.Sum(y => y.pol_claim_medical_expense)
+                                                        pol_claim_medical_expense = x.Sum(y => y.pol_claim_medical_expense),
+                                                        pol_claim_personal_accident = x.Sum(y => y.pol_claim_personal_accident),
+                                                        pol_claim_property = x.Sum(y => y.pol_claim_property)
                                                     }).FirstOrDefault();
 
             return query;
