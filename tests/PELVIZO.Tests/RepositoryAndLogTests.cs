@@ -35,11 +35,12 @@ namespace PELVIZO.Tests
             repo.DropCollection();
             repo.ManyCreate(new List<FIPolicy> {
                 new FIPolicy { pol_id = "FI-1", cust_nat_id = "3100000000001" },
-                new FIPolicy { pol_id = "FI-2", cust_nat_id = "3100000000002" } });
+                new FIPolicy { pol_id = "FI-2", cust_nat_id = "3100000000002", pol_asst_fulladdress = "9 ถนนสีลม บางรัก กรุงเทพมหานคร" } });
 
             Assert.Equal("FI-1", repo.Get("3100000000001").pol_id);
             Assert.Equal("FI-2", repo.GetByCarLicense("3100000000002").pol_id);
-            Assert.Equal("FI-2", repo.GetByPlaceName("0000002").pol_id);
+            Assert.Equal("FI-2", repo.GetByPlaceName("สีลม").pol_id);
+            Assert.Null(repo.GetByPlaceName("0000002"));
             Assert.Null(repo.GetByPlaceName("9999"));
             var first = repo.Get("3100000000001");
             first.pol_asst_cov_name = "โกดัง";
@@ -49,6 +50,24 @@ namespace PELVIZO.Tests
             Assert.Null(repo.Get("3100000000001"));
             repo.Remove("FI-2");
             Assert.Empty(repo.Get());
+        }
+
+        [Fact]
+        public void MotorPoliciesAreFoundByTheirPlateAndPlaceName()
+        {
+            var voluntary = new MVPolicyRepo("T_Repo_MV");
+            var compulsory = new MCPolicyRepo("T_Repo_MC");
+            voluntary.DropCollection();
+            compulsory.DropCollection();
+            voluntary.CreateDataFromFile(TestData.File("policy_mv.csv"), false, out int count);
+            compulsory.CreateDataFromFile(TestData.File("policy_mc.csv"), false, out count);
+
+            Assert.Equal("MV-001", voluntary.GetByCarLicense("2ขค5678").pol_id);
+            Assert.Null(voluntary.GetByCarLicense("1100000000001"));
+            Assert.Equal("MV-001", voluntary.GetByPlaceName("เชียง").pol_id);
+            Assert.Null(voluntary.GetByPlaceName("0000001"));
+            Assert.Equal("MC-001", compulsory.GetByCarLicense("1กข1234").pol_id);
+            Assert.Null(compulsory.GetByCarLicense("1100000000001"));
         }
 
         [Theory]

@@ -30,7 +30,7 @@ namespace PELVIZO.Repository
         }
         public FIPolicy GetByPlaceName(string placeName)
         {
-            return con.Find(x => x.cust_nat_id.Contains(placeName)).FirstOrDefault();
+            return con.Find(x => x.pol_asst_fulladdress.Contains(placeName)).FirstOrDefault();
         }
 
         public FIPolicy Create(FIPolicy policy)

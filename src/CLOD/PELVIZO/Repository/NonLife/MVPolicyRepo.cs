@@ -25,10 +25,10 @@ namespace PELVIZO.Repository
             con.Find(x => x.cust_nat_id == id).FirstOrDefault();
 
         public MVPolicy GetByCarLicense(string carLicense) =>
-            con.Find(x => x.cust_nat_id == carLicense).FirstOrDefault();
+            con.Find(x => x.pol_voluntary_plateno == carLicense).FirstOrDefault();
 
         public MVPolicy GetByPlaceName(string placeName) =>
-            con.Find(x => x.cust_nat_id.Contains(placeName)).FirstOrDefault();
+            con.Find(x => x.pol_voluntary_province.Contains(placeName)).FirstOrDefault();
 
         public MVPolicy Create(MVPolicy policy)
         {

@@ -36,7 +36,7 @@ namespace PELVIZO.Repository
 
         public MCPolicy GetByCarLicense(string carLicense)
         {
-            return con.Find(x => x.cust_nat_id == carLicense).FirstOrDefault();
+            return con.Find(x => x.pol_compulsory_plateno == carLicense).FirstOrDefault();
         }
 
         public MCPolicy GetByPlaceName(string placeName)
