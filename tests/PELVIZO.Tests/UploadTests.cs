@@ -128,5 +128,24 @@ namespace PELVIZO.Tests
             Assert.Null(life.Get("LI-999", start, end));
             Assert.Null(nonLife.Get("MV-001", start, end));
         }
+
+        [Fact]
+        public void ClaimFileToUpdateKeepsEveryClaimOfAPolicyAndReplacesTheOnesBefore()
+        {
+            var life = new LifeClaimRepo("T_Upload_Claim_Life_Update");
+            var nonLife = new NonLifeClaimRepo("T_Upload_Claim_NonLife_Update");
+            life.DropCollection();
+            nonLife.DropCollection();
+
+            for (int load = 0; load < 2; load++)
+            {
+                Assert.True(life.CreateDataFromFileToUpdate(TestData.File("claim_life.csv"), false, out int count));
+                Assert.True(nonLife.CreateDataFromFileToUpdate(TestData.File("claim_nonlife.csv"), false, out count));
+            }
+
+            Assert.Equal(3, life.Get().Count);
+            Assert.Equal(9, nonLife.Get().Count);
+            Assert.Equal(1500m, nonLife.Get("MC-001", new DateTime(2024, 1, 1), new DateTime(2024, 12, 31)).pol_claim_paid);
+        }
     }
 }

@@ -134,10 +134,15 @@ namespace PELVIZO.Repository
                         csv.Configuration.MissingFieldFound = null;
                         csv.Configuration.RegisterClassMap<LifeClaimMapping>();
 
+                        // A policy's stored claims go once, before the first of its rows, so all its rows in the file stay.
+                        var replaced = new HashSet<string>();
                         while (csv.Read())
                         {
                             var record = csv.GetRecord<LifeClaim>();
-                            Remove(record);
+                            if (replaced.Add(record.pol_id))
+                            {
+                                con.DeleteMany(x => x.pol_id == record.pol_id);
+                            }
 
                             Create(record);
                             count++;

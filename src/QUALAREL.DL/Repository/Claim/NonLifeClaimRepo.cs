@@ -122,10 +122,15 @@ namespace PELVIZO.Repository
                         csv.Configuration.MissingFieldFound = null;
                         csv.Configuration.RegisterClassMap<NonLifeClaimMapping>();
 
+                        // A policy's stored claims go once, before the first of its rows, so all its rows in the file stay.
+                        var replaced = new HashSet<string>();
                         while (csv.Read())
                         {
                             var record = csv.GetRecord<NonLifeClaim>();
-                            Remove(record);
+                            if (replaced.Add(record.pol_id))
+                            {
+                                con.DeleteMany(x => x.pol_id == record.pol_id);
+                            }
 
                             Create(record);
                             count++;
