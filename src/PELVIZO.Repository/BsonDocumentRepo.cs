@@ -109,8 +109,10 @@ namespace PELVIZO.Repository
 
                 database.CreateView<BsonDocument, BsonDocument>(viewName, viewOn, pipeline);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                Console.WriteLine("DAL: Error in process Create View : " + viewName + ". Error Is : " + ex.Message);
+                throw;
             }
         }
 
@@ -207,8 +209,10 @@ namespace PELVIZO.Repository
 
                 database.CreateView<BsonDocument, BsonDocument>(viewName, viewOn, pipeline);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                Console.WriteLine("DAL: Error in process Create View : " + viewName + ". Error Is : " + ex.Message);
+                throw;
             }
         }
 
@@ -270,8 +274,10 @@ namespace PELVIZO.Repository
 
                 database.CreateView<BsonDocument, BsonDocument>(viewName, viewOn, pipeline);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                Console.WriteLine("DAL: Error in process Create View : " + viewName + ". Error Is : " + ex.Message);
+                throw;
             }
         }
 
@@ -324,8 +330,10 @@ namespace PELVIZO.Repository
 
                 database.CreateView<BsonDocument, BsonDocument>(viewName, viewOn, pipeline);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                Console.WriteLine("DAL: Error in process Create View : " + viewName + ". Error Is : " + ex.Message);
+                throw;
             }
         }
 
@@ -351,8 +359,10 @@ namespace PELVIZO.Repository
 
                 database.CreateView<BsonDocument, BsonDocument>(viewName, viewOn, pipeline);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                Console.WriteLine("DAL: Error in process Create View : " + viewName + ". Error Is : " + ex.Message);
+                throw;
             }
         }
         #endregion

@@ -73,6 +73,18 @@ namespace PELVIZO.Tests
         }
 
         [Fact]
+        public void AViewThatCannotBeCreatedIsReportedToTheCaller()
+        {
+            var views = new BsonDocumentRepo();
+
+            Assert.ThrowsAny<Exception>(() => views.CreateLiPolicyRider(null, "V_Policy_LI_rider"));
+            Assert.ThrowsAny<Exception>(() => views.CreateLiPolicyClaimRider(null, "V_Policy_LI_Claim_rider"));
+            Assert.ThrowsAny<Exception>(() => views.CreateNonLiPolicyClaim(null, "V_Policy_MC_Claim"));
+            Assert.ThrowsAny<Exception>(() => views.CreateCustomerPolicy(null, "V_Customer_Policy"));
+            Assert.ThrowsAny<Exception>(() => views.CreateCustomerPolicyClaim(null, "V_Customer_Policy_Claim"));
+        }
+
+        [Fact]
         public void GetPolicyFindsByThaiIdAndNamesMustMatch()
         {
             var repo = new CustomerRepo("V_Customer_Policy");
