@@ -25,10 +25,10 @@ namespace PELVIZO.Mapping.Life
             Map(m => m.rid_beneficiary1).Name("rid_beneficiary1");
             Map(m => m.rid_beneficiary2).Name("rid_beneficiary2");
             Map(m => m.rid_beneficiary_other).Name("rid_beneficiary_other");
-            Map(m => m.rid_daily_amount).Name("rid_daily_amount").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("rid_daily_amount")));
+            Map(m => m.rid_daily_amount).Name("rid_daily_amount").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("rid_daily_amount")));
             Map(m => m.rid_claim_document).Name("rid_claim_document");
             Map(m => m.rid_payment_term).Name("rid_payment_term");
-            Map(m => m.rid_payment_amount).Name("rid_payment_amount").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("rid_payment_amount")));
+            Map(m => m.rid_payment_amount).Name("rid_payment_amount").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("rid_payment_amount")));
             Map(m => m.rid_status_active).Name("rid_status_active");
             Map(m => m.rid_other_detail).Name("rid_other_detail");
         }

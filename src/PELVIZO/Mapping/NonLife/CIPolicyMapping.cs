@@ -28,21 +28,21 @@ namespace PELVIZO.Mapping.NonLife
             Map(m => m.pol_beneficiary1).Name("pol_beneficiary1");
             Map(m => m.pol_beneficiary2).Name("pol_beneficiary2");
             Map(m => m.pol_beneficiary_other).Name("pol_beneficiary_other");
-            Map(m => m.pol_daily_amount).Name("pol_daily_amount").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_daily_amount")));
+            Map(m => m.pol_daily_amount).Name("pol_daily_amount").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_daily_amount")));
 
             Map(m => m.pol_claim_document).Name("pol_claim_document");
             Map(m => m.pol_payment_term).Name("pol_payment_term");
-            Map(m => m.pol_payment_amount).Name("pol_payment_amount").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_payment_amount")));
+            Map(m => m.pol_payment_amount).Name("pol_payment_amount").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_payment_amount")));
             Map(m => m.pol_info_url).Name("pol_info_url");
             Map(m => m.pol_claim_url).Name("pol_claim_url");
             Map(m => m.pol_status_active).Name("pol_status_active");
 
-            Map(m => m.pol_critical_illness_cov_death).Name("pol_critical_illness_cov_death").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_critical_illness_cov_death")));
-            Map(m => m.pol_critical_illness_cov_coma).Name("pol_critical_illness_cov_coma").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_critical_illness_cov_coma")));
-            Map(m => m.pol_critical_illness_cov_lumpsum).Name("pol_critical_illness_cov_lumpsum").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_critical_illness_cov_lumpsum")));
-            Map(m => m.pol_critical_illness_cov_medical_expense).Name("pol_critical_illness_cov_medical_expense").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_critical_illness_cov_medical_expense")));
+            Map(m => m.pol_critical_illness_cov_death).Name("pol_critical_illness_cov_death").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_critical_illness_cov_death")));
+            Map(m => m.pol_critical_illness_cov_coma).Name("pol_critical_illness_cov_coma").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_critical_illness_cov_coma")));
+            Map(m => m.pol_critical_illness_cov_lumpsum).Name("pol_critical_illness_cov_lumpsum").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_critical_illness_cov_lumpsum")));
+            Map(m => m.pol_critical_illness_cov_medical_expense).Name("pol_critical_illness_cov_medical_expense").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_critical_illness_cov_medical_expense")));
             Map(m => m.pol_critical_illness_detail).Name("pol_critical_illness_detail");
-            Map(m => m.pol_claim_paid).Name("pol_claim_paid").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_claim_paid")));
+            Map(m => m.pol_claim_paid).Name("pol_claim_paid").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_claim_paid")));
 
 
         }

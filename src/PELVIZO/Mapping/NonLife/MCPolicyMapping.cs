@@ -28,11 +28,11 @@ namespace PELVIZO.Mapping.NonLife
             Map(m => m.pol_beneficiary1).Name("pol_beneficiary1");
             Map(m => m.pol_beneficiary2).Name("pol_beneficiary2");
             Map(m => m.pol_beneficiary_other).Name("pol_beneficiary_other");
-            Map(m => m.pol_daily_amount).Name("pol_daily_amount").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_daily_amount")));
+            Map(m => m.pol_daily_amount).Name("pol_daily_amount").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_daily_amount")));
 
             Map(m => m.pol_claim_document).Name("pol_claim_document");
             Map(m => m.pol_payment_term).Name("pol_payment_term");
-            Map(m => m.pol_payment_amount).Name("pol_payment_amount").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_payment_amount")));
+            Map(m => m.pol_payment_amount).Name("pol_payment_amount").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_payment_amount")));
             Map(m => m.pol_info_url).Name("pol_info_url");
             Map(m => m.pol_claim_url).Name("pol_claim_url");
             Map(m => m.pol_status_active).Name("pol_status_active");
@@ -41,9 +41,9 @@ namespace PELVIZO.Mapping.NonLife
             Map(m => m.pol_compulsory_province).Name("pol_compulsory_province");
             Map(m => m.pol_compulsory_type).Name("pol_compulsory_type");
             Map(m => m.pol_compulsory_chassisno).Name("pol_compulsory_chassisno");
-            Map(m => m.pol_claim_death).Name("pol_claim_death").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_claim_death")));
-            Map(m => m.pol_claim_medical_expense).Name("pol_claim_medical_expense").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_claim_medical_expense")));
-            Map(m => m.pol_claim_paid).Name("pol_claim_paid").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_claim_paid")));
+            Map(m => m.pol_claim_death).Name("pol_claim_death").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_claim_death")));
+            Map(m => m.pol_claim_medical_expense).Name("pol_claim_medical_expense").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_claim_medical_expense")));
+            Map(m => m.pol_claim_paid).Name("pol_claim_paid").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_claim_paid")));
 
 
         }

@@ -22,15 +22,15 @@ namespace PELVIZO.Mapping.NonLife
             Map(m => m.pol_beneficiary1, true).Name("pol_beneficiary1");
             Map(m => m.pol_beneficiary2, true).Name("pol_beneficiary2");
             Map(m => m.pol_beneficiary_other, true).Name("pol_beneficiary_other");
-            Map(m => m.pol_daily_amount, true).Name("pol_daily_amount").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_daily_amount")));
+            Map(m => m.pol_daily_amount, true).Name("pol_daily_amount").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_daily_amount")));
             Map(m => m.pol_claim_document, true).Name("pol_claim_document");
             Map(m => m.pol_payment_term, true).Name("pol_payment_term");
-            Map(m => m.pol_payment_amount, true).Name("pol_payment_amount").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_payment_amount")));
+            Map(m => m.pol_payment_amount, true).Name("pol_payment_amount").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_payment_amount")));
             Map(m => m.pol_info_url, true).Name("pol_info_url");
             Map(m => m.pol_claim_url, true).Name("pol_claim_url");
             Map(m => m.pol_status_active, true).Name("pol_status_active");
             Map(m => m.pol_other_detail, true).Name("pol_other_detail");
-            Map(m => m.pol_claim_paid, true).Name("pol_claim_paid").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_claim_paid")));
+            Map(m => m.pol_claim_paid, true).Name("pol_claim_paid").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_claim_paid")));
         }
     }
 }

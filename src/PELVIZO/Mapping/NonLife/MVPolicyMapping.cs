@@ -22,10 +22,10 @@ namespace PELVIZO.Mapping.NonLife
             Map(m => m.pol_beneficiary1, true).Name("pol_beneficiary1");
             Map(m => m.pol_beneficiary2, true).Name("pol_beneficiary2");
             Map(m => m.pol_beneficiary_other, true).Name("pol_beneficiary_other");
-            Map(m => m.pol_daily_amount, true).Name("pol_daily_amount").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_daily_amount")));
+            Map(m => m.pol_daily_amount, true).Name("pol_daily_amount").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_daily_amount")));
             Map(m => m.pol_claim_document, true).Name("pol_claim_document");
             Map(m => m.pol_payment_term, true).Name("pol_payment_term");
-            Map(m => m.pol_payment_amount, true).Name("pol_payment_amount").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_payment_amount")));
+            Map(m => m.pol_payment_amount, true).Name("pol_payment_amount").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_payment_amount")));
             Map(m => m.pol_info_url, true).Name("pol_info_url");
             Map(m => m.pol_claim_url, true).Name("pol_claim_url");
             Map(m => m.pol_status_active, true).Name("pol_status_active");
@@ -35,16 +35,16 @@ namespace PELVIZO.Mapping.NonLife
             Map(m => m.pol_voluntary_chassisno, true).Name("pol_voluntary_chassisno");
             Map(m => m.pol_voluntary_driver1, true).Name("pol_voluntary_driver1");
             Map(m => m.pol_voluntary_driver2, true).Name("pol_voluntary_driver2");
-            Map(m => m.pol_voluntary_cov_property_damage, true).Name("pol_voluntary_cov_property_damage").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_voluntary_cov_property_damage")));
-            Map(m => m.pol_voluntary_cov_personal_accident, true).Name("pol_voluntary_cov_personal_accident").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_voluntary_cov_personal_accident")));
-            Map(m => m.pol_voluntary_cov_medical_expense, true).Name("pol_voluntary_cov_medical_expense").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_voluntary_cov_medical_expense")));
-            Map(m => m.pol_voluntary_cov_third_person, true).Name("pol_voluntary_cov_third_person").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_voluntary_cov_third_person")));
-            Map(m => m.pol_voluntary_cov_bail_bond, true).Name("pol_voluntary_cov_bail_bond").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_voluntary_cov_bail_bond")));
+            Map(m => m.pol_voluntary_cov_property_damage, true).Name("pol_voluntary_cov_property_damage").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_voluntary_cov_property_damage")));
+            Map(m => m.pol_voluntary_cov_personal_accident, true).Name("pol_voluntary_cov_personal_accident").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_voluntary_cov_personal_accident")));
+            Map(m => m.pol_voluntary_cov_medical_expense, true).Name("pol_voluntary_cov_medical_expense").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_voluntary_cov_medical_expense")));
+            Map(m => m.pol_voluntary_cov_third_person, true).Name("pol_voluntary_cov_third_person").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_voluntary_cov_third_person")));
+            Map(m => m.pol_voluntary_cov_bail_bond, true).Name("pol_voluntary_cov_bail_bond").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_voluntary_cov_bail_bond")));
             Map(m => m.pol_voluntary_detail, true).Name("pol_voluntary_detail");
-            Map(m => m.pol_claim_death, true).Name("pol_claim_death").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_claim_death")));
-            Map(m => m.pol_claim_medical_expense, true).Name("pol_claim_medical_expense").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_claim_medical_expense")));
-            Map(m => m.pol_claim_personal_accident, true).Name("pol_claim_personal_accident").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_claim_personal_accident")));
-            Map(m => m.pol_claim_property, true).Name("pol_claim_property").ConvertUsing(x => Utiltiy.IsConvertToInt(x.GetField("pol_claim_property")));
+            Map(m => m.pol_claim_death, true).Name("pol_claim_death").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_claim_death")));
+            Map(m => m.pol_claim_medical_expense, true).Name("pol_claim_medical_expense").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_claim_medical_expense")));
+            Map(m => m.pol_claim_personal_accident, true).Name("pol_claim_personal_accident").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_claim_personal_accident")));
+            Map(m => m.pol_claim_property, true).Name("pol_claim_property").ConvertUsing(x => Utility.ConvertToDecimal(x.GetField("pol_claim_property")));
         }
     }
 }

@@ -2,10 +2,10 @@ using System.Globalization;
 
 namespace OICGW_CONF
 {
-    public static class Utiltiy
+    public static class Utility
     {
         //Amount column text to decimal, 0 when blank or not a number
-        public static decimal IsConvertToInt(string value)
+        public static decimal ConvertToDecimal(string value)
         {
             decimal result;
             if (decimal.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out result))
