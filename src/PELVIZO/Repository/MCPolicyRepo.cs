@@ -82,8 +82,7 @@ namespace PELVIZO.Repository
                 Console.WriteLine("DAL: Begin Create Index.");
                 if (isNewIndex)
                 {
-                    MongoDB.Driver.IndexKeysDefinition<MCPolicy> IndexModel = MongoDB.Driver.Builders<MCPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id);
-                    CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(IndexModel);
+                    CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(Builders<MCPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id));
                     con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
                 }
 
@@ -133,8 +132,7 @@ namespace PELVIZO.Repository
                 Console.WriteLine("DAL: Begin Create Index.");
                 if (isNewIndex)
                 {
-                    MongoDB.Driver.IndexKeysDefinition<MCPolicy> IndexModel = MongoDB.Driver.Builders<MCPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id);
-                    CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(IndexModel);
+                    CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(Builders<MCPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id));
                     con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
                 }
 
@@ -155,8 +153,7 @@ namespace PELVIZO.Repository
             {
                 con.InsertMany(policy);
 
-                MongoDB.Driver.IndexKeysDefinition<MCPolicy> IndexModel = MongoDB.Driver.Builders<MCPolicy>.IndexKeys.Ascending(_ => _.pol_id);
-                CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(IndexModel);
+                CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(Builders<MCPolicy>.IndexKeys.Ascending(_ => _.pol_id));
                 con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
             }
 
@@ -199,8 +196,7 @@ namespace PELVIZO.Repository
                 Console.WriteLine("DAL: Begin Create Index.");
                 if (isNewIndex)
                 {
-                    MongoDB.Driver.IndexKeysDefinition<MCPolicy> IndexModel = MongoDB.Driver.Builders<MCPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id);
-                    CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(IndexModel);
+                    CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(Builders<MCPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id));
                     con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
                 }
 
@@ -246,8 +242,7 @@ namespace PELVIZO.Repository
                 Console.WriteLine("DAL: Begin Create Index.");
                 if (isNewIndex)
                 {
-                    MongoDB.Driver.IndexKeysDefinition<MCPolicy> IndexModel = MongoDB.Driver.Builders<MCPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id);
-                    CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(IndexModel);
+                    CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(Builders<MCPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id));
                     con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
                 }
 

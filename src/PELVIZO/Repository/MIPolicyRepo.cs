@@ -51,8 +51,7 @@ namespace PELVIZO.Repository
             {
                 con.InsertMany(policy);
 
-                MongoDB.Driver.IndexKeysDefinition<MIPolicy> IndexModel = MongoDB.Driver.Builders<MIPolicy>.IndexKeys.Ascending(_ => _.pol_id);
-                CreateIndexModel<MIPolicy> indexModel = new CreateIndexModel<MIPolicy>(IndexModel);
+                CreateIndexModel<MIPolicy> indexModel = new CreateIndexModel<MIPolicy>(Builders<MIPolicy>.IndexKeys.Ascending(_ => _.pol_id));
 
                 con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
 
@@ -98,8 +97,7 @@ namespace PELVIZO.Repository
                 Console.WriteLine("DAL: Begin Create Index.");
                 if (isNewIndex)
                 {
-                    MongoDB.Driver.IndexKeysDefinition<MIPolicy> IndexModel = MongoDB.Driver.Builders<MIPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id);
-                    CreateIndexModel<MIPolicy> indexModel = new CreateIndexModel<MIPolicy>(IndexModel);
+                    CreateIndexModel<MIPolicy> indexModel = new CreateIndexModel<MIPolicy>(Builders<MIPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id));
                     con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
                 }
 
@@ -146,8 +144,7 @@ namespace PELVIZO.Repository
                 Console.WriteLine("DAL: Begin Create Index.");
                 if (isNewIndex)
                 {
-                    MongoDB.Driver.IndexKeysDefinition<MIPolicy> IndexModel = MongoDB.Driver.Builders<MIPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id);
-                    CreateIndexModel<MIPolicy> indexModel = new CreateIndexModel<MIPolicy>(IndexModel);
+                    CreateIndexModel<MIPolicy> indexModel = new CreateIndexModel<MIPolicy>(Builders<MIPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id));
                     con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
                 }
 
