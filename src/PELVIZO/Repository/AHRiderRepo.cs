@@ -70,9 +70,9 @@ namespace PELVIZO.Repository
 
                         while (csv.Read())
                         {
-                            LifeRider_AH newGenClaim = csv.GetRecord<LifeRider_AH>();
+                            LifeRider_AH rider = csv.GetRecord<LifeRider_AH>();
 
-                            this.Create(newGenClaim);
+                            this.Create(rider);
 
                             count += 1;
 
@@ -121,10 +121,10 @@ namespace PELVIZO.Repository
 
                         while (csv.Read())
                         {
-                            LifeRider_AH newGenClaim = csv.GetRecord<LifeRider_AH>();
+                            LifeRider_AH rider = csv.GetRecord<LifeRider_AH>();
 
-                            this.Remove(newGenClaim);
-                            this.Create(newGenClaim);
+                            this.Remove(rider);
+                            this.Create(rider);
 
                             count += 1;
 

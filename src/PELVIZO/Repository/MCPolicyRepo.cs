@@ -61,12 +61,12 @@ namespace PELVIZO.Repository
 
                 while (csvReader.Read())
                 {
-                    MCPolicy records = csvReader.GetRecord<MCPolicy>();
-                    Create(records);
+                    MCPolicy record = csvReader.GetRecord<MCPolicy>();
+                    Create(record);
 
                     count++;
 
-                    records.Dispose();
+                    record.Dispose();
                 }
                 Console.WriteLine("DAL: Finish Get Data => Total is " + count + " Row");
                 return true;
@@ -106,15 +106,15 @@ namespace PELVIZO.Repository
 
                 while (csvReader.Read())
                 {
-                    MCPolicy records = csvReader.GetRecord<MCPolicy>();
+                    MCPolicy record = csvReader.GetRecord<MCPolicy>();
 
-                    Remove(records);
+                    Remove(record);
 
-                    Create(records);
+                    Create(record);
 
                     count++;
 
-                    records.Dispose();
+                    record.Dispose();
                 }
 
                 Console.WriteLine("DAL: Finish Get Data => Total is " + count + " Row");
@@ -175,9 +175,9 @@ namespace PELVIZO.Repository
                 int count = 0;
                 while (csvReader.Read())
                 {
-                    MCPolicy records = csvReader.GetRecord<MCPolicy>();
+                    MCPolicy record = csvReader.GetRecord<MCPolicy>();
 
-                    Create(records);
+                    Create(record);
                     count++;
                 }
 
@@ -218,11 +218,11 @@ namespace PELVIZO.Repository
                 int count = 0;
                 while (csvReader.Read())
                 {
-                    MCPolicy records = csvReader.GetRecord<MCPolicy>();
+                    MCPolicy record = csvReader.GetRecord<MCPolicy>();
 
-                    Remove(records);
+                    Remove(record);
 
-                    Create(records);
+                    Create(record);
 
                     count++;
                 }

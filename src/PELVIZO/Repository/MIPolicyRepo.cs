@@ -75,9 +75,9 @@ namespace PELVIZO.Repository
 
                 while (csvReader.Read())
                 {
-                    MIPolicy records = csvReader.GetRecord<MIPolicy>();
+                    MIPolicy record = csvReader.GetRecord<MIPolicy>();
 
-                    Create(records);
+                    Create(record);
 
                     count++;
                 }
@@ -120,11 +120,11 @@ namespace PELVIZO.Repository
 
                 while (csvReader.Read())
                 {
-                    MIPolicy records = csvReader.GetRecord<MIPolicy>();
+                    MIPolicy record = csvReader.GetRecord<MIPolicy>();
 
-                    Remove(records);
+                    Remove(record);
 
-                    Create(records);
+                    Create(record);
 
                     count++;
                 }
