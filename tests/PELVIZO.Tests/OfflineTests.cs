@@ -56,6 +56,9 @@ namespace PELVIZO.Tests
             Assert.False(Valid(new PolicyInput()));
             Assert.False(Valid(new PolicyInput { thaiid = "" }));
             Assert.True(Valid(new PolicyInput { thaiid = "1100000000001" }));
+
+            var empty = new PolicyInput { thaiid = "" };
+            Assert.Equal(new[] { "thaiid" }, Assert.Single(empty.Validate(new ValidationContext(empty))).MemberNames);
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace PELVIZO.Models
         {
             if(thaiid == "")
             {
-                yield return new ValidationResult("thaiid is invalid", new[] { "ProductId" });
+                yield return new ValidationResult("thaiid is invalid", new[] { "thaiid" });
 
             }
         }
