@@ -46,7 +46,7 @@ namespace PELVIZO.Repository
                 con.InsertMany(policy);
                 
                 var options = new CreateIndexModel<LifeRider_AH>(Builders<LifeRider_AH>.IndexKeys.Ascending(x => x.pol_id));
-                this.con.Indexes.CreateOneAsync(options);
+                this.con.Indexes.CreateOne(options);
             }
             
             return policy;
@@ -96,7 +96,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex == true)
                 {
                     var indexOptions = new CreateIndexModel<LifeRider_AH>(Builders<LifeRider_AH>.IndexKeys.Ascending(x => x.pol_id));
-                    this.con.Indexes.CreateOneAsync(indexOptions);
+                    this.con.Indexes.CreateOne(indexOptions);
                 }
 
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");
@@ -149,7 +149,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex == true)
                 {
                     var indexOptions = new CreateIndexModel<LifeRider_AH>(Builders<LifeRider_AH>.IndexKeys.Ascending(x => x.pol_id));
-                    this.con.Indexes.CreateOneAsync(indexOptions);
+                    this.con.Indexes.CreateOne(indexOptions);
                 }
 
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");

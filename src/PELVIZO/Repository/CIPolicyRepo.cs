@@ -38,7 +38,7 @@ namespace PELVIZO.Repository
             {
                 con.InsertMany(policy);
                 var indexModel = new CreateIndexModel<CIPolicy>(Builders<CIPolicy>.IndexKeys.Ascending(x => x.pol_id));
-                con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                con.Indexes.CreateOne(indexModel);
             }
             return policy;
         }
@@ -75,7 +75,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     var indexModel = new CreateIndexModel<CIPolicy>(Builders<CIPolicy>.IndexKeys.Ascending(x => x.cust_nat_id));
-                    con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                    con.Indexes.CreateOne(indexModel);
                 }
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");
             }
@@ -113,7 +113,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     var indexModel = new CreateIndexModel<CIPolicy>(Builders<CIPolicy>.IndexKeys.Ascending(x => x.cust_nat_id));
-                    con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                    con.Indexes.CreateOne(indexModel);
                 }
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");
             }

@@ -39,7 +39,7 @@ namespace PELVIZO.Repository
             {
                 con.InsertMany(policy);
                 var indexOptions = new CreateIndexModel<LifeRider_CI>(Builders<LifeRider_CI>.IndexKeys.Ascending(x => x.pol_id));
-                con.Indexes.CreateOneAsync(indexOptions);
+                con.Indexes.CreateOne(indexOptions);
             }
             return policy;
         }
@@ -77,7 +77,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     var indexOptions = new CreateIndexModel<LifeRider_CI>(Builders<LifeRider_CI>.IndexKeys.Ascending(x => x.pol_id));
-                    con.Indexes.CreateOneAsync(indexOptions);
+                    con.Indexes.CreateOne(indexOptions);
                 }
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");
             }
@@ -118,7 +118,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     var indexOptions = new CreateIndexModel<LifeRider_CI>(Builders<LifeRider_CI>.IndexKeys.Ascending(x => x.pol_id));
-                    con.Indexes.CreateOneAsync(indexOptions);
+                    con.Indexes.CreateOne(indexOptions);
                 }
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");
             }

@@ -248,7 +248,7 @@ namespace PELVIZO.Repository
 
                 if (isNewIndex == true) {
                     var indexOptions = new CreateIndexModel<Customer>(Builders<Customer>.IndexKeys.Ascending(x => x.cust_nat_id));
-                    this.con.Indexes.CreateOneAsync(indexOptions);
+                    this.con.Indexes.CreateOne(indexOptions);
                 }
                 
 
@@ -298,7 +298,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex == true)
                 {
                     var indexOptions = new CreateIndexModel<Customer>(Builders<Customer>.IndexKeys.Ascending(x => x.cust_nat_id));
-                    this.con.Indexes.CreateOneAsync(indexOptions);
+                    this.con.Indexes.CreateOne(indexOptions);
                 }
 
 
@@ -333,7 +333,7 @@ namespace PELVIZO.Repository
                     con.InsertMany(customer);
 
                     var options = new CreateIndexModel<Customer>(Builders<Customer>.IndexKeys.Ascending(x => x.cust_nat_id));
-                    this.con.Indexes.CreateOneAsync(options);
+                    this.con.Indexes.CreateOne(options);
                 }
 
                 return customer;

@@ -46,7 +46,7 @@ namespace PELVIZO.Repository
             {
                 con.InsertMany(policy);
                 var indexModel = new CreateIndexModel<FIPolicy>(Builders<FIPolicy>.IndexKeys.Ascending(x => x.pol_id));
-                con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                con.Indexes.CreateOne(indexModel);
             }
             return policy;
         }
@@ -83,7 +83,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     var indexModel = new CreateIndexModel<FIPolicy>(Builders<FIPolicy>.IndexKeys.Ascending(x => x.cust_nat_id));
-                    con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                    con.Indexes.CreateOne(indexModel);
                 }
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");
             }
@@ -121,7 +121,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     var indexModel = new CreateIndexModel<FIPolicy>(Builders<FIPolicy>.IndexKeys.Ascending(x => x.cust_nat_id));
-                    con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                    con.Indexes.CreateOne(indexModel);
                 }
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");
             }

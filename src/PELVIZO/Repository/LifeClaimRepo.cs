@@ -70,7 +70,7 @@ namespace PELVIZO.Repository
 
                 // Create Index In pol_id Column too.
                 var options = new CreateIndexModel<LifeClaim>(Builders<LifeClaim>.IndexKeys.Ascending(x => x.pol_id));
-                con.Indexes.CreateOneAsync(options).ConfigureAwait(false);
+                con.Indexes.CreateOne(options);
             }
             return policy;
         }
@@ -113,7 +113,7 @@ namespace PELVIZO.Repository
                 {
                     // Create Index In pol_id Column too.
                     var options = new CreateIndexModel<LifeClaim>(Builders<LifeClaim>.IndexKeys.Ascending(x => x.pol_id));
-                    con.Indexes.CreateOneAsync(options).ConfigureAwait(false);
+                    con.Indexes.CreateOne(options);
                 }
                 Console.WriteLine($"DAL: Process Insert Data From File is Done.");
             }
@@ -165,7 +165,7 @@ namespace PELVIZO.Repository
                 {
                     // Create Index In pol_id Column too.
                     var options = new CreateIndexModel<LifeClaim>(Builders<LifeClaim>.IndexKeys.Ascending(x => x.pol_id));
-                    con.Indexes.CreateOneAsync(options).ConfigureAwait(false);
+                    con.Indexes.CreateOne(options);
                 }
                 Console.WriteLine($"DAL: Process Insert Data From File is Done.");
             }

@@ -60,7 +60,7 @@ namespace PELVIZO.Repository
             {
                 con.InsertMany(listLog);
                 var index = new CreateIndexModel<LogActivity>(Builders<LogActivity>.IndexKeys.Ascending(x => x.LogID));
-                con.Indexes.CreateOneAsync(index).ConfigureAwait(false);
+                con.Indexes.CreateOne(index);
             }
 
             return listLog;

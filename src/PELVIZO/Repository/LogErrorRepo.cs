@@ -60,7 +60,7 @@ namespace PELVIZO.Repository
             {
                 con.InsertMany(listLog);
                 var index = new CreateIndexModel<LogError>(Builders<LogError>.IndexKeys.Ascending(x => x.LogID));
-                con.Indexes.CreateOneAsync(index).ConfigureAwait(false);
+                con.Indexes.CreateOne(index);
             }
 
             return listLog;

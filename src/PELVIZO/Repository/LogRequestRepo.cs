@@ -73,7 +73,7 @@ namespace PELVIZO.Repository
             {
                 con.InsertMany(listLog);
                 var index = new CreateIndexModel<LogRequestResponse>(Builders<LogRequestResponse>.IndexKeys.Ascending(x => x.LogID));
-                con.Indexes.CreateOneAsync(index).ConfigureAwait(false);
+                con.Indexes.CreateOne(index);
             }
 
             return listLog;

@@ -83,7 +83,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(Builders<MCPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id));
-                    con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                    con.Indexes.CreateOne(indexModel);
                 }
 
 
@@ -133,7 +133,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(Builders<MCPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id));
-                    con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                    con.Indexes.CreateOne(indexModel);
                 }
 
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");
@@ -154,7 +154,7 @@ namespace PELVIZO.Repository
                 con.InsertMany(policy);
 
                 CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(Builders<MCPolicy>.IndexKeys.Ascending(_ => _.pol_id));
-                con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                con.Indexes.CreateOne(indexModel);
             }
 
             return policy;
@@ -197,7 +197,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(Builders<MCPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id));
-                    con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                    con.Indexes.CreateOne(indexModel);
                 }
 
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");
@@ -243,7 +243,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     CreateIndexModel<MCPolicy> indexModel = new CreateIndexModel<MCPolicy>(Builders<MCPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id));
-                    con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                    con.Indexes.CreateOne(indexModel);
                 }
 
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");

@@ -53,7 +53,7 @@ namespace PELVIZO.Repository
 
                 CreateIndexModel<MIPolicy> indexModel = new CreateIndexModel<MIPolicy>(Builders<MIPolicy>.IndexKeys.Ascending(_ => _.pol_id));
 
-                con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                con.Indexes.CreateOne(indexModel);
 
             }
             return policy;
@@ -98,7 +98,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     CreateIndexModel<MIPolicy> indexModel = new CreateIndexModel<MIPolicy>(Builders<MIPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id));
-                    con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                    con.Indexes.CreateOne(indexModel);
                 }
 
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");
@@ -145,7 +145,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     CreateIndexModel<MIPolicy> indexModel = new CreateIndexModel<MIPolicy>(Builders<MIPolicy>.IndexKeys.Ascending(_ => _.cust_nat_id));
-                    con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                    con.Indexes.CreateOne(indexModel);
                 }
 
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");

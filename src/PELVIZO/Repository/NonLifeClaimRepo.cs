@@ -58,7 +58,7 @@ namespace PELVIZO.Repository
 
                 // Create Index In pol_id Column too.
                 var options = new CreateIndexModel<NonLifeClaim>(Builders<NonLifeClaim>.IndexKeys.Ascending(x => x.pol_id));
-                con.Indexes.CreateOneAsync(options).ConfigureAwait(false);
+                con.Indexes.CreateOne(options);
             }
             return policy;
         }
@@ -101,7 +101,7 @@ namespace PELVIZO.Repository
                 {
                     // Create Index In pol_id Column too.
                     var options = new CreateIndexModel<NonLifeClaim>(Builders<NonLifeClaim>.IndexKeys.Ascending(x => x.pol_id));
-                    con.Indexes.CreateOneAsync(options).ConfigureAwait(false);
+                    con.Indexes.CreateOne(options);
                 }
                 Console.WriteLine($"DAL: Process Insert Data From File is Done.");
             }
@@ -153,7 +153,7 @@ namespace PELVIZO.Repository
                 {
                     // Create Index In pol_id Column too.
                     var options = new CreateIndexModel<NonLifeClaim>(Builders<NonLifeClaim>.IndexKeys.Ascending(x => x.pol_id));
-                    con.Indexes.CreateOneAsync(options).ConfigureAwait(false);
+                    con.Indexes.CreateOne(options);
                 }
                 Console.WriteLine($"DAL: Process Insert Data From File is Done.");
             }

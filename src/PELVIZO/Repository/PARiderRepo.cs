@@ -69,7 +69,7 @@ namespace PELVIZO.Repository
             {
                 con.InsertMany(policy);
                 var index = new CreateIndexModel<LifeRider_PA>(Builders<LifeRider_PA>.IndexKeys.Ascending(x => x.pol_id));
-                con.Indexes.CreateOneAsync(index).ConfigureAwait(false);
+                con.Indexes.CreateOne(index);
             }
 
             return policy;
@@ -108,7 +108,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     var index = new CreateIndexModel<LifeRider_PA>(Builders<LifeRider_PA>.IndexKeys.Ascending(x => x.pol_id));
-                    con.Indexes.CreateOneAsync(index).ConfigureAwait(false);
+                    con.Indexes.CreateOne(index);
                 }
 
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");
@@ -150,7 +150,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     var index = new CreateIndexModel<LifeRider_PA>(Builders<LifeRider_PA>.IndexKeys.Ascending(x => x.pol_id));
-                    con.Indexes.CreateOneAsync(index).ConfigureAwait(false);
+                    con.Indexes.CreateOne(index);
                 }
 
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");

@@ -35,7 +35,7 @@ namespace PELVIZO.Repository
             DropCollection();
             con.InsertMany(sj);
             var indexModel = new CreateIndexModel<ResponseModel>(Builders<ResponseModel>.IndexKeys.Ascending(x => x.Code));
-            con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+            con.Indexes.CreateOne(indexModel);
             return true;
         }
         public List<ResponseModel> Get()
@@ -70,7 +70,7 @@ namespace PELVIZO.Repository
             {
                 con.InsertMany(policy);
                 var indexModel = new CreateIndexModel<ResponseModel>(Builders<ResponseModel>.IndexKeys.Ascending(x => x.Code));
-                con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                con.Indexes.CreateOne(indexModel);
             }
             return policy;
 

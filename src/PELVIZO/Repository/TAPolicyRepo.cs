@@ -43,7 +43,7 @@ namespace PELVIZO.Repository
             {
                 con.InsertMany(policy);
                 var indexModel = new CreateIndexModel<TAPolicy>(Builders<TAPolicy>.IndexKeys.Ascending(x => x.pol_id));
-                con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                con.Indexes.CreateOne(indexModel);
             }
             return policy;
         }
@@ -80,7 +80,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     var indexModel = new CreateIndexModel<TAPolicy>(Builders<TAPolicy>.IndexKeys.Ascending(x => x.cust_nat_id));
-                    con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                    con.Indexes.CreateOne(indexModel);
                 }
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");
             }
@@ -119,7 +119,7 @@ namespace PELVIZO.Repository
                 if (isNewIndex)
                 {
                     var indexModel = new CreateIndexModel<TAPolicy>(Builders<TAPolicy>.IndexKeys.Ascending(x => x.cust_nat_id));
-                    con.Indexes.CreateOneAsync(indexModel).ConfigureAwait(false);
+                    con.Indexes.CreateOne(indexModel);
                 }
                 Console.WriteLine("DAL: Process Insert Data From File is Done.");
             }
